@@ -122,10 +122,10 @@ public class Garage : MonoBehaviour
 
         cars[carIndex].SetActive(true);
         InstantiateTyres();
+        buyPriceText = UIManager.instance.buyObject.GetComponentInChildren<Text>(true);
         UpdateCurrentCarValues(carIndex);
 
         UIManager.instance.moneyText.text = string.Format("{0:n0}", playerMoney);
-        buyPriceText = UIManager.instance.buyObject.GetComponentInChildren<Text>();
     }
     #endregion
 
