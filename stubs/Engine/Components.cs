@@ -3,33 +3,27 @@ namespace UnityEngine;
 
 public class Camera : Behaviour
 {
-    public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
+    public float fieldOfView = 60, nearClipPlane = 0.3f;
     public bool orthographic;
-
-    public static Camera main => System.Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.CompareTag("MainCamera"));
 }
 
 public class Rigidbody : Component
 {
-    public Vector3 velocity, angularVelocity;
-    public bool isKinematic;
-    public float mass = 1;
+    public Vector3 velocity;
 }
 
 public class Collider : Component
 {
-    public bool isTrigger, enabled = true;
+    public bool isTrigger;
 }
 
 public class BoxCollider : Collider
 {
-    public Vector3 center, size = Vector3.one;
 }
 
 public class Collision
 {
     public Collider collider;
-    public Vector3 relativeVelocity;
 
     public Collision(Collider other)
     {
@@ -37,16 +31,11 @@ public class Collision
     }
 
     public GameObject gameObject => collider.gameObject;
-
-    public Transform transform => collider.transform;
-
-    public Rigidbody rigidbody => collider.GetComponentInParent<Rigidbody>();
 }
 
 public class Renderer : Component
 {
     public Material sharedMaterial;
-    public bool enabled = true;
     bool own;
 
     public Material material
@@ -59,11 +48,6 @@ public class Renderer : Component
                 own = true;
             }
             return sharedMaterial;
-        }
-        set
-        {
-            sharedMaterial = value;
-            own = true;
         }
     }
 }
@@ -129,17 +113,8 @@ public class AudioClip : Object
 public class AudioSource : Behaviour
 {
     public AudioClip clip;
-    public float volume = 1;
 
     public void PlayOneShot(AudioClip clip, float volumeScale = 1)
-    {
-    }
-
-    public void Play()
-    {
-    }
-
-    public void Stop()
     {
     }
 }

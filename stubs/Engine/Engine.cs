@@ -238,10 +238,6 @@ public static class Time
 
     public static float time => (float)t;
 
-    public static float unscaledTime => (float)ut;
-
-    public static float realtimeSinceStartup => (float)ut;
-
     internal static void Tick(float dt)
     {
         unscaledDeltaTime = dt;

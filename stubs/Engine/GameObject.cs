@@ -79,14 +79,6 @@ public sealed class GameObject : Object
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
         Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>().ToArray();
 
-    public T GetComponentInParent<T>()
-    {
-        for (var t = transform; t is not null; t = t.parent)
-            foreach (var c in t.gameObject.comps.OfType<T>())
-                return c;
-        return default;
-    }
-
     public bool CompareTag(string t) => tag == t;
 
     public void SendMessage(string method, object arg = null)
@@ -127,21 +119,13 @@ public class Component : Object
 
     public override string name { get => go.name; set => go.name = value; }
 
-    public string tag { get => go.tag; set => go.tag = value; }
-
     public bool CompareTag(string t) => go.tag == t;
 
     public T GetComponent<T>() => go.GetComponent<T>();
 
-    public Component GetComponent(Type t) => go.GetComponent(t);
-
-    public T[] GetComponents<T>() => go.GetComponents<T>();
-
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-
-    public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 
     public void SendMessage(string method, object arg = null) => go.SendMessage(method, arg);
 }
@@ -154,14 +138,7 @@ public class Behaviour : Component
     public bool enabled
     {
         get => on;
-        set
-        {
-            on = value;
-            Engine.Wake(this);
-        }
     }
-
-    public bool isActiveAndEnabled => live;
 }
 
 public class MonoBehaviour : Behaviour
@@ -172,12 +149,6 @@ public class MonoBehaviour : Behaviour
         Engine.cos.Add(c);
         Engine.Resume(c);
         return c;
-    }
-
-    public void StopCoroutine(Coroutine c)
-    {
-        if (c != null)
-            c.done = true;
     }
 
     public void StopAllCoroutines()

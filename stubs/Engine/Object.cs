@@ -15,8 +15,6 @@ public class Object
 
     public virtual string name { get; set; }
 
-    public int GetInstanceID() => id;
-
     public override bool Equals(object o) => o is Object x ? this == x : o == null && dead;
 
     public override int GetHashCode() => id;
@@ -27,15 +25,11 @@ public class Object
 
     public static implicit operator bool(Object o) => o is not null && !o.dead;
 
-    public static Object Instantiate(Object o) => Clone(o, null, null, default);
-
     public static T Instantiate<T>(T o) where T : Object => (T)Clone(o, null, null, default);
 
     public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot) where T : Object => (T)Clone(o, null, pos, rot);
 
     public static T Instantiate<T>(T o, Transform parent) where T : Object => (T)Clone(o, parent, null, default);
-
-    public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot, Transform parent) where T : Object => (T)Clone(o, parent, pos, rot);
 
     public static void Destroy(Object o)
     {

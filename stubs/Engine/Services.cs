@@ -20,13 +20,9 @@ public static class Random
 {
     static System.Random r = new();
 
-    public static float value => (float)r.NextDouble();
-
     public static void InitState(int seed) => r = new System.Random(seed);
 
     public static int Range(int min, int max) => min < max ? r.Next(min, max) : min;
-
-    public static float Range(float min, float max) => min + value * (max - min);
 }
 
 public static class PlayerPrefs
@@ -71,20 +67,6 @@ public static class PlayerPrefs
 
     public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var s) ? s : defaultValue;
 
-    public static bool HasKey(string key) => D.ContainsKey(key);
-
-    public static void DeleteKey(string key)
-    {
-        D.Remove(key);
-        Save();
-    }
-
-    public static void DeleteAll()
-    {
-        D.Clear();
-        Save();
-    }
-
     public static void Save()
     {
         Directory.CreateDirectory(Application.persistentDataPath);
@@ -95,7 +77,6 @@ public static class PlayerPrefs
 public enum NetworkReachability
 {
     NotReachable,
-    ReachableViaCarrierDataNetwork,
     ReachableViaLocalAreaNetwork
 }
 
@@ -124,15 +105,11 @@ public static class JsonUtility
             throw new ArgumentException(e.Message, e);
         }
     }
-
-    public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
 }
 
 public struct LayerMask
 {
     public int value;
-
-    public static implicit operator int(LayerMask m) => m.value;
 
     public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 }
@@ -185,6 +162,5 @@ public class RangeAttribute : Attribute
 
 public class CreateAssetMenuAttribute : Attribute
 {
-    public string menuName, fileName;
-    public int order;
+    public string menuName;
 }

@@ -22,7 +22,7 @@ public class Transform : Component, IEnumerable
 
     public Vector3 localScale { get => ls; set => ls = value; }
 
-    public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+    public Vector3 localEulerAngles { set => lr = Quaternion.Euler(value); }
 
     public Vector3 position
     {
@@ -47,10 +47,6 @@ public class Transform : Component, IEnumerable
     public int childCount => kids.Count;
 
     public Vector3 forward => rotation * Vector3.forward;
-
-    public Vector3 right => rotation * Vector3.right;
-
-    public Vector3 up => rotation * Vector3.up;
 
     public Transform GetChild(int i) => kids[i];
 
@@ -103,8 +99,6 @@ public class Transform : Component, IEnumerable
 
     public Vector3 InverseTransformPoint(Vector3 v) => Div(Quaternion.Inverse(lr) * ((p is null ? v : p.InverseTransformPoint(v)) - lp), ls);
 
-    public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
     public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
     static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
@@ -112,8 +106,6 @@ public class Transform : Component, IEnumerable
 
 public class RectTransform : Transform
 {
-    public Vector2 sizeDelta;
-
     public Vector2 anchoredPosition
     {
         get => new Vector2(localPosition.x, localPosition.y);

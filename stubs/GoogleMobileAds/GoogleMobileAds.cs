@@ -1,13 +1,6 @@
 // Plain stand-in for the Google Mobile Ads service: an interstitial loads at once and showing it logs so.
 namespace GoogleMobileAds.Api
 {
-    public static class MobileAds
-    {
-        public static void Initialize(string appId)
-        {
-        }
-    }
-
     public class AdRequest
     {
         public class Builder
@@ -24,6 +17,5 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) => loaded = true;
         public bool IsLoaded() => loaded;
         public void Show() => UnityEngine.Debug.Log("Interstitial shown: " + id);
-        public void Destroy() => loaded = false;
     }
 }

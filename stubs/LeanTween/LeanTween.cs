@@ -3,36 +3,13 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum LeanTweenType
-{
-    notUsed,
-    linear,
-    easeOutQuad,
-    easeInQuad,
-    easeInOutQuad,
-    easeInOutBack,
-    easeOutBack
-}
-
 public class LTDescr
 {
     readonly Action back;
     public LTDescr(Action back) { this.back = back; }
-    public LTDescr setEase(LeanTweenType type) => this;
     public LTDescr setEaseInOutBack() => this;
-    public LTDescr setEaseOutBack() => this;
     public LTDescr setEaseLinear() => this;
     public LTDescr setEaseOutQuad() => this;
-    public LTDescr setEaseInQuad() => this;
-    public LTDescr setDelay(float delay) => this;
-
-    public LTDescr setOnComplete(Action onComplete)
-    {
-        onComplete();
-        return this;
-    }
-
-    public LTDescr setLoopPingPong() => setLoopPingPong(-1);
 
     public LTDescr setLoopPingPong(int loops)
     {
@@ -67,22 +44,10 @@ public static class LeanTween
     public static LTDescr scale(GameObject go, Vector3 to, float time) =>
         Set(() => go.transform.localScale, v => go.transform.localScale = v, to);
 
-    public static LTDescr scale(RectTransform rt, Vector3 to, float time) => scale(rt.gameObject, to, time);
-
-    public static LTDescr moveX(GameObject go, float to, float time) =>
-        Set(() => go.transform.position, p => go.transform.position = p, new Vector3(to, go.transform.position.y, go.transform.position.z));
-
     public static LTDescr moveX(RectTransform rt, float to, float time) =>
         Set(() => rt.anchoredPosition, p => rt.anchoredPosition = p, new Vector2(to, rt.anchoredPosition.y));
 
-    public static LTDescr moveLocalX(GameObject go, float to, float time) =>
-        Set(() => go.transform.localPosition, p => go.transform.localPosition = p, new Vector3(to, go.transform.localPosition.y, go.transform.localPosition.z));
-
     public static void cancelAll()
-    {
-    }
-
-    public static void cancel(GameObject go)
     {
     }
 }

@@ -35,8 +35,6 @@ namespace BayatGames.SaveGameFree
             File.WriteAllBytes(path, data);
         }
 
-        public static T Load<T>(string identifier, T defaultValue) => Load(identifier, defaultValue, EncodePassword);
-
         public static T Load<T>(string identifier, T defaultValue, string encodePassword)
         {
             string path = PathOf(identifier);

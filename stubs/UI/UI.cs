@@ -4,26 +4,14 @@ using System;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public class UnityEvent
     {
         UnityAction calls;
         public void AddListener(UnityAction call) => calls += call;
-        public void RemoveListener(UnityAction call) => calls -= call;
         public void RemoveAllListeners() => calls = null;
         public void Invoke() => calls?.Invoke();
-    }
-
-    [Serializable]
-    public class UnityEvent<T0>
-    {
-        UnityAction<T0> calls;
-        public void AddListener(UnityAction<T0> call) => calls += call;
-        public void RemoveListener(UnityAction<T0> call) => calls -= call;
-        public void RemoveAllListeners() => calls = null;
-        public void Invoke(T0 arg0) => calls?.Invoke(arg0);
     }
 }
 
@@ -57,7 +45,6 @@ namespace UnityEngine.UI
         public Image image
         {
             get => m_Image != null ? m_Image : GetComponent<Image>();
-            set => m_Image = value;
         }
     }
 
