@@ -183,6 +183,8 @@ public class GameTests : Play
         Assert.False(Failed);
         Assert.True(UI.controlCanvas.activeSelf);
         Assert.All(UI.crashX, x => Assert.False(x.activeSelf));
+        Do("car hit engel");
+        Assert.True(UI.crashX[0].activeSelf);
         Park();
         Assert.True(Completed);
 

@@ -90,7 +90,9 @@ public class MenuTests : Play
         Assert.True(slot.rims[2]);
         Assert.False(UI.rimLocks[1].activeSelf);
         Assert.Equal(8000, g.PlayerMoney);
-        Do("Garage SelectRim 0", "Garage SelectRim 2");
+        Do("Garage SelectRim 0");
+        Assert.Equal(0, slot.rimIndex);
+        Do("Garage SelectRim 2");
         Assert.Equal(2, slot.rimIndex);
         Assert.False(UI.buyObject.activeSelf);
         Assert.Equal(8000, g.PlayerMoney);
