@@ -83,6 +83,10 @@ public static class Commands
         {
             throw new Fail(a[0] + " has no method " + m);
         }
+        if (o.GetComponent<InAppPurchase>())
+        {
+            throw new Fail("purchases are paid through the app store, which answers unpaid here");
+        }
         if (btn && !btn.interactable)
         {
             throw new Fail(a[0] + " is not interactable");

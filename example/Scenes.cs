@@ -259,6 +259,11 @@ public static class Scenes
         var st = Off(N("Store"));
         st.gameObject.AddComponent<InAppPurchase>();
         T(st, "Title", "STORE");
+        // Stand-in for the app store's billing: no purchase is paid, so InAppPurchase is never called.
+        foreach (var item in new[] { "HighMoney", "MidMoney", "LowMoney", "AllCars", "RemoveAds" })
+        {
+            B(st, item, () => Debug.Log("Store: " + item + " was not paid"), item);
+        }
         Close(st);
         O("MainMenu").AddComponent<MainMenu>().storePanel = st.gameObject;
         var pu = Off(N("Purchase"));

@@ -259,15 +259,21 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void EachStorePurchaseIsGivenAndRemovedAdsHoldInTheGame()
+    public void UnpaidPurchasesGiveNothingPaidOnesAreGivenAndRemovedAdsHoldInTheGame()
     {
-        Do("MainMenu GoToStore", "Store BoughtHighMoney", "Store BoughtMidMoney", "Store BoughtLowMoney");
+        Do("MainMenu GoToStore", "click HighMoney", "Store BoughtHighMoney");
+        Assert.Equal(0, Money);
+        var store = Object.FindObjectOfType<InAppPurchase>();
+        store.BoughtHighMoney();
+        store.BoughtMidMoney();
+        store.BoughtLowMoney();
         Assert.Equal(2350000, Money);
         Assert.Equal("250,000", UI.purchaseText.text);
-        Do("Store BoughtAllCars");
+        store.BoughtAllCars();
         Assert.All(Garage.instance.carData.carDataSlots, slot => Assert.True(slot.isCarUnlocked));
-        Do("Store BoughtRemoveAds");
+        store.BoughtRemoveAds();
         Assert.True(Garage.instance.removedAds);
+        Launch();
 
         StartLevel("Time", 1, ads: true);
         Assert.True(PersistentData.instance.isRemovedAds);
