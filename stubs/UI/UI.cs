@@ -41,11 +41,7 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        [SerializeField] Image m_Image;
-        public Image image
-        {
-            get => m_Image != null ? m_Image : GetComponent<Image>();
-        }
+        public Image image => GetComponent<Image>();
     }
 
     public class Button : Selectable
