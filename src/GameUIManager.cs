@@ -97,11 +97,11 @@ public class GameUIManager : MonoBehaviour {
 	}
 	
 	public void GearD () {
-		gear = true;
+		gear = false;
 	}
 	
 	public void GearR () {
-		gear = false;
+		gear = true;
 	}
 
 	public void Handbrake () {

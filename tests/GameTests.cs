@@ -63,7 +63,7 @@ public class GameTests : Play
         Assert.False(UI.controls[0].activeSelf);
         Do("GameUIManager Gas", "GameUIManager Brake", "GameUIManager Handbrake");
         Assert.Equal(new[] { 1f, 1f, 1f }, new[] { VehicleStandardInput.gas, VehicleStandardInput.brake, VehicleStandardInput.handbrake });
-        Do("GameUIManager GasOff", "GameUIManager BrakeOff", "GameUIManager HandbrakeOff", "GameUIManager GearD", "GameUIManager Gas");
+        Do("GameUIManager GasOff", "GameUIManager BrakeOff", "GameUIManager HandbrakeOff", "GameUIManager GearR", "GameUIManager Gas");
         Assert.Equal(new[] { 0f, 1f, 0f, 0f }, new[] { VehicleStandardInput.gas, VehicleStandardInput.gasBack, VehicleStandardInput.brake, VehicleStandardInput.handbrake });
         Do("GameUIManager ArrowLeft", "wait 0.2");
         Assert.True(Steering.ClampedValue < -0.3f);
