@@ -12,12 +12,11 @@ public class ButtonFlash : MonoBehaviour
     void OnEnable()
     {
         img = GetComponent<RectTransform>();
-        LeanTween.alpha(img, 0.3f, 1f).setLoopPingPong(2);
+        LeanTween.alpha(img, 0.3f, 1f).setLoopPingPong();
     }
 
     void OnDisable()
     {
-        // Stops every LeanTween tween, not only this flash.
-        LeanTween.cancelAll();
+        LeanTween.cancel(gameObject);
     }
 }

@@ -131,6 +131,7 @@ public class CameraController : MonoBehaviour
         else
             wantedRotation = wantedRotation * Quaternion.AngleAxis(orbitY, Vector3.right);
         float m_speed = playerRigid.velocity.magnitude;
+        playerSpeed = m_speed * 3.6f;
         wantedHeight = playerCarTransform.position.y + TPSHeight;
         currentHeight = Mathf.Lerp(currentHeight, wantedHeight, TPSHeightDamping * Time.fixedDeltaTime);
         // For the first second it snaps instead of easing, so the camera does not swing in from
@@ -223,10 +224,12 @@ public class CameraController : MonoBehaviour
             orbitY = 0;
             orbitResetTimer = 0;
         }
-        // Drag input is scaled per call; vertical drag is inverted.
+        // Drag input is scaled per call; vertical drag is inverted. The reset waits two seconds
+        // after the drag ends.
         orbitX += (m_drag.orbitX * orbitXSpeed) * 0.02f;
         orbitY -= (m_drag.orbitY * orbitYSpeed) * 0.02f;
-        orbitResetTimer = 0;
+        if (m_drag.orbitX != 0 || m_drag.orbitY != 0)
+            orbitResetTimer = 0;
     }
 
     /// <summary>

@@ -42,7 +42,7 @@ public class CrossPromotion : MonoBehaviour {
 
 	public IEnumerator Load_CrossPromotion() {
         Debug.Log("Initilize Cross Promotion...");
-        UnityWebRequest www = UnityWebRequest.Get(jsonRawURL);
+        using UnityWebRequest www = UnityWebRequest.Get(jsonRawURL);
  
          yield return www.SendWebRequest();
  

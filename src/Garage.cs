@@ -715,7 +715,21 @@ public class Garage : MonoBehaviour
         {
             if (SaveGame.Exists(Constants.carDataFile + i))
             {
-                carData.carDataSlots[i] = SaveGame.Load<CarDataSlots>(Constants.carDataFile + i, carData.carDataSlots[i], Constants.encodePassword);
+                CarDataSlots slot = SaveGame.Load<CarDataSlots>(Constants.carDataFile + i, carData.carDataSlots[i], Constants.encodePassword);
+                //saved upgrades raise the car's values, where the asset does not hold them already
+                if (slot.isEngineUpgraded && !carData.carDataSlots[i].isEngineUpgraded)
+                {
+                    carData.carFeatures[i].engine += Utilities.CalculateUpgrade(carData.carFeatures[i].engine);
+                }
+                if (slot.isBrakeUpgraded && !carData.carDataSlots[i].isBrakeUpgraded)
+                {
+                    carData.carFeatures[i].brake += Utilities.CalculateUpgrade(carData.carFeatures[i].brake);
+                }
+                if (slot.isHandlingUpgraded && !carData.carDataSlots[i].isHandlingUpgraded)
+                {
+                    carData.carFeatures[i].handling += Utilities.CalculateUpgrade(carData.carFeatures[i].handling);
+                }
+                carData.carDataSlots[i] = slot;
             }
         }
 

@@ -41,7 +41,7 @@ public class LinkFromWeb : MonoBehaviour
 
     public IEnumerator LoadLinks()
     {
-        UnityWebRequest www = UnityWebRequest.Get(jsonUrl);
+        using UnityWebRequest www = UnityWebRequest.Get(jsonUrl);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)

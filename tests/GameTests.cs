@@ -101,6 +101,8 @@ public class GameTests : Play
         Assert.False(VehicleVisualEffects.instance.interior.activeSelf);
         Assert.False(UI.mirrorUI.activeSelf);
         Assert.True(cam.position.z < car.position.z);
+        Do("drag MobileDrag 20 0", "wait 1", "release MobileDrag", "car speed 5", "wait 3");
+        Assert.True(cam.position.z < car.position.z && Mathf.Abs(cam.position.x - car.position.x) < 0.5f);
     }
 
     [Theory]

@@ -143,6 +143,8 @@ public class MenuTests : Play
         Assert.All(UI.upgradeIconImgs, icon => Assert.Equal(Color.grey, icon.color));
         Do("click UpgradeEngine");
         Assert.False(UI.buyPopUpObject.activeSelf);
+        Launch();
+        Assert.Equal(engine + 0.1f, UI.carValues[0].value, 4);
     }
 
     [Fact]

@@ -16,6 +16,8 @@ public class LTDescr
         back?.Invoke();
         return this;
     }
+
+    public LTDescr setLoopPingPong() => setLoopPingPong(-1);
 }
 
 public static class LeanTween
@@ -47,7 +49,7 @@ public static class LeanTween
     public static LTDescr moveX(RectTransform rt, float to, float time) =>
         Set(() => rt.anchoredPosition, p => rt.anchoredPosition = p, new Vector2(to, rt.anchoredPosition.y));
 
-    public static void cancelAll()
+    public static void cancel(GameObject go)
     {
     }
 }

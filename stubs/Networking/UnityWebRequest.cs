@@ -14,7 +14,7 @@ namespace UnityEngine.Networking
         public string text { get; internal set; }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         public string url;
@@ -51,5 +51,7 @@ namespace UnityEngine.Networking
             }
             return new UnityWebRequestAsyncOperation { isDone = true, progress = 1f };
         }
+
+        public void Dispose() => downloadHandler = null;
     }
 }
