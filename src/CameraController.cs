@@ -81,8 +81,8 @@ public class CameraController : MonoBehaviour
         // Parented with zero local offset, so the mirror camera follows the car's mirror transform
         // exactly.
         mirrorCam.transform.SetParent(mirrorCamView);
-        mirrorCam.transform.localPosition = new Vector3(0,0,0);
-        mirrorCam.transform.localRotation = Quaternion.Euler(new Vector3(0,0,0));
+        mirrorCam.transform.localPosition = Vector3.zero;
+        mirrorCam.transform.localRotation = Quaternion.identity;
     }
 
     /// <summary>
@@ -158,7 +158,7 @@ public class CameraController : MonoBehaviour
         // Yaw comes from LookAt, pitch from the smoothed rotation, and roll is the clamped tilt
         // plus TPSYawAngle.
         self.eulerAngles = new Vector3(currentRotation.eulerAngles.x + TPSPitchAngle * Mathf.Lerp(1f, .75f, m_speed * 3.6f / 100f), self.eulerAngles.y, -Mathf.Clamp(TPSTiltAngle, -TPSTiltMaximum, TPSTiltMaximum) + TPSYawAngle);
-        collisionPos = Vector3.Lerp(new Vector3(collisionPos.x, collisionPos.y, collisionPos.z), Vector3.zero, Time.unscaledDeltaTime * 5f);
+        collisionPos = Vector3.Lerp(collisionPos, Vector3.zero, Time.unscaledDeltaTime * 5f);
         // Skipped while paused, so the collision rotation holds its value.
         if (Time.deltaTime != 0)
             collisionRot = Quaternion.Lerp(collisionRot, Quaternion.identity, Time.deltaTime * 5f);

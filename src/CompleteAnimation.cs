@@ -30,7 +30,7 @@ public class CompleteAnimation : MonoBehaviour
         for (int i = 0; i < slidingObjects.Length; i++)
         {
             slidingObjects[i].gameObject.SetActive(true);
-            LeanTween.scale(slidingObjects[i].gameObject, new Vector3(1, 1, 1), 0.3f).setEaseInOutBack();
+            LeanTween.scale(slidingObjects[i].gameObject, Vector3.one, 0.3f).setEaseInOutBack();
             PlaySlide();
             yield return wait;
         }

@@ -51,7 +51,7 @@ public class CrossPromotion : MonoBehaviour {
          }
          else {
                     // Show results as text
-                    string fullText = www.downloadHandler.text.ToString();
+                    string fullText = www.downloadHandler.text;
 
                     //Parse json to object
                     CrossPromotion_Game game = ParseJSON_ToGame(fullText);

@@ -111,7 +111,7 @@ public class DailyBonus : MonoBehaviour
             }
             else
             {
-                ticks[day - 1].gameObject.SetActive(false);
+                ticks[day - 1].SetActive(false);
                 prizes[day - 1].gameObject.SetActive(true);
 
             }
@@ -173,11 +173,10 @@ public class DailyBonus : MonoBehaviour
         Reward reward = dailyRewards.GetReward(day);
 
         string unit = reward.unit;
-        int num = reward.reward;
 
         // A reward of zero or less is a non-coin prize, so only the unit is shown and no money is
         // added.
-        if(num > 0) {
+        if(reward.reward > 0) {
             textReward.text = string.Format("You got <color=#00ff00ff>{0}</color> {1}!",reward.reward,unit);
             Garage.instance.PlayerMoney += reward.reward;
             

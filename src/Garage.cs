@@ -340,10 +340,10 @@ public class Garage : MonoBehaviour
     {
         for (int i = 0; i < tyreData.wheels.Length; i++)
         {
-            fr[i] = Instantiate<GameObject>(tyreData.wheels[i], new Vector3(0, 0, 0), Quaternion.identity);
-            fl[i] = Instantiate<GameObject>(tyreData.wheels[i], new Vector3(0, 0, 0), Quaternion.identity);
-            rr[i] = Instantiate<GameObject>(tyreData.wheels[i], new Vector3(0, 0, 0), Quaternion.identity);
-            rl[i] = Instantiate<GameObject>(tyreData.wheels[i], new Vector3(0, 0, 0), Quaternion.identity);
+            fr[i] = Instantiate<GameObject>(tyreData.wheels[i], Vector3.zero, Quaternion.identity);
+            fl[i] = Instantiate<GameObject>(tyreData.wheels[i], Vector3.zero, Quaternion.identity);
+            rr[i] = Instantiate<GameObject>(tyreData.wheels[i], Vector3.zero, Quaternion.identity);
+            rl[i] = Instantiate<GameObject>(tyreData.wheels[i], Vector3.zero, Quaternion.identity);
 
             fr[i].SetActive(false);
             fl[i].SetActive(false);

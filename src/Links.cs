@@ -50,7 +50,7 @@ public class LinkFromWeb : MonoBehaviour
         }
         else
         {
-            string jsonString = www.downloadHandler.text.ToString();
+            string jsonString = www.downloadHandler.text;
             Links links = JsonUtility.FromJson<Links>(jsonString);
             if (links == null)
             {
