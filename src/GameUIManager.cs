@@ -401,9 +401,9 @@ public class GameUIManager : MonoBehaviour {
 			// NumberStyles.Number and the current culture reads them back. The total was already
 			// paid when the level finished, so adding it once more doubles it: 1,500 shown becomes
 			// 3000 and 1500 is added.
-			int amount = int.Parse (finishScoreTexts[2].text, NumberStyles.Number, CultureInfo.CurrentCulture);
-			finishScoreTexts [2].text = (amount * 2).ToString ();
-			PersistentData.instance.playerMoney += amount;
+			int total = int.Parse (finishScoreTexts[2].text, NumberStyles.Number, CultureInfo.CurrentCulture);
+			finishScoreTexts [2].text = (total * 2).ToString ();
+			PersistentData.instance.playerMoney += total;
 			GameManager.instance.Save ();
 		}
 	}

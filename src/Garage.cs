@@ -116,7 +116,7 @@ public class Garage : MonoBehaviour
         carContainer = cars[0].transform.parent.gameObject;
 
         carIndex = ownedCarIndex;
-        carOrderIndex = SetOrderIndex(carIndex);
+        carOrderIndex = GetOrderIndex(carIndex);
 
         buyPartIndex = 0;
 
@@ -130,7 +130,7 @@ public class Garage : MonoBehaviour
     #endregion
 
     #region HELPER FUNCTIONS
-    private int SetOrderIndex(int i)
+    private int GetOrderIndex(int i)
     {
         int index = 0;
         for (int j = 0; j < carOrder.Length; j++)
@@ -186,21 +186,21 @@ public class Garage : MonoBehaviour
         UIManager.instance.buyObject.SetActive(false);
     }
 
-    public void SelectRim(int a)
+    public void SelectRim(int index)
     {
-        Utilities.SetTyreTransform(a, rr, fr, fl, rl, rrTransform, frTransform, flTransform, rlTransform);
-        Utilities.SelectRim(a, UIManager.instance.garageRects);
+        Utilities.SetTyreTransform(index, rr, fr, fl, rl, rrTransform, frTransform, flTransform, rlTransform);
+        Utilities.SelectRim(index, UIManager.instance.garageRects);
 
-        if (CheckIfOwnedRim(carIndex, a))
+        if (CheckIfOwnedRim(carIndex, index))
         {
             UIManager.instance.buyObject.SetActive(false);
-            carData.carDataSlots[carIndex].rimIndex = (byte)a;
+            carData.carDataSlots[carIndex].rimIndex = (byte)index;
         }
         else
         {
             buyPartIndex = 0;
             UIManager.instance.buyObject.SetActive(true);
-            buyPriceText.text = string.Format("{0:n0}", carData.rimPrices[a]);
+            buyPriceText.text = string.Format("{0:n0}", carData.rimPrices[index]);
         }
 
         if (rimSoundAtStart)
@@ -209,17 +209,17 @@ public class Garage : MonoBehaviour
         }
         rimSoundAtStart = true;
 
-        currentRimIndex = a;
+        currentRimIndex = index;
     }
 
-    public void SelectColor(int a)
+    public void SelectColor(int index)
     {
-        Utilities.SelectColor(a, carData.carFeatures[carIndex].carMaterial, UIManager.instance.garageRects);
+        Utilities.SelectColor(index, carData.carFeatures[carIndex].carMaterial, UIManager.instance.garageRects);
 
-        if (CheckIfOwnedColor(carIndex, a))
+        if (CheckIfOwnedColor(carIndex, index))
         {
             UIManager.instance.buyObject.SetActive(false);
-            carData.carDataSlots[carIndex].colorIndex = (byte)a;
+            carData.carDataSlots[carIndex].colorIndex = (byte)index;
         }
         else
         {
@@ -234,7 +234,7 @@ public class Garage : MonoBehaviour
         }
         colorSoundAtStart = true;
 
-        currentColorIndex = a;
+        currentColorIndex = index;
     }
 
     public void UpgradeEngine()
@@ -413,7 +413,7 @@ public class Garage : MonoBehaviour
             cars[carIndex].SetActive(false);
             cars[ownedCarIndex].SetActive(true);
             carIndex = ownedCarIndex;
-            carOrderIndex = SetOrderIndex(carIndex);
+            carOrderIndex = GetOrderIndex(carIndex);
             UpdateCurrentCarValues(carIndex);
         }
         else

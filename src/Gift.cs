@@ -93,16 +93,16 @@ public class Gift : MonoBehaviour
         }
     }
 
-    private IEnumerator Wait(int a, int p)
+    private IEnumerator Wait(int tickIndex, int giftIndex)
     {
         yield return new WaitForSeconds(2);
-        ShowTick(a, p);
+        ShowTick(tickIndex, giftIndex);
         Garage.instance.PlayerMoney += 4000;
     }
 
-    private void ShowTick(int a , int p)
+    private void ShowTick(int tickIndex, int giftIndex)
     {
-        UIManager.instance.giftObjects[p].SetActive(false);
-        UIManager.instance.giftObjects[a].SetActive(true);
+        UIManager.instance.giftObjects[giftIndex].SetActive(false);
+        UIManager.instance.giftObjects[tickIndex].SetActive(true);
     }
 }

@@ -40,15 +40,15 @@ public static class Utilities
         }
     }
 
-    public static void SetTyreTransform(int a, GameObject[] rr, GameObject[] fr, GameObject[] fl, GameObject[] rl, Transform rrT, Transform frT, Transform flT, Transform rlT)
+    public static void SetTyreTransform(int index, GameObject[] rr, GameObject[] fr, GameObject[] fl, GameObject[] rl, Transform rrT, Transform frT, Transform flT, Transform rlT)
     {
-        ShowTyre(a, rr, rrT);
-        ShowTyre(a, fr, frT);
-        ShowTyre(a, fl, flT);
-        ShowTyre(a, rl, rlT);
+        ShowTyre(index, rr, rrT);
+        ShowTyre(index, fr, frT);
+        ShowTyre(index, fl, flT);
+        ShowTyre(index, rl, rlT);
     }
 
-    private static void ShowTyre(int a, GameObject[] tyres, Transform t)
+    private static void ShowTyre(int index, GameObject[] tyres, Transform t)
     {
         for (int i = 0; i < tyres.Length; i++)
         {
@@ -56,8 +56,8 @@ public static class Utilities
             {
                 continue;
             }
-            tyres[i].SetActive(i == a);
-            if (i == a)
+            tyres[i].SetActive(i == index);
+            if (i == index)
             {
                 tyres[i].transform.position = t.position;
                 tyres[i].transform.rotation = t.rotation;
@@ -65,22 +65,22 @@ public static class Utilities
         }
     }
 
-    public static void SelectRim(int a, RectTransform[] garageRects)
+    public static void SelectRim(int index, RectTransform[] garageRects)
     {
-        MarkButton(a, garageRects[0]);
+        MarkButton(index, garageRects[0]);
     }
 
-    public static void SelectColor(int a, Material material, RectTransform[] garageRects)
+    public static void SelectColor(int index, Material material, RectTransform[] garageRects)
     {
-        material.color = palette[a];
-        MarkButton(a, garageRects[1]);
+        material.color = palette[index];
+        MarkButton(index, garageRects[1]);
     }
 
-    private static void MarkButton(int a, Transform buttons)
+    private static void MarkButton(int index, Transform buttons)
     {
         for (int i = 0; i < buttons.childCount; i++)
         {
-            buttons.GetChild(i).GetComponent<Image>().color = i == a ? Color.green : Color.white;
+            buttons.GetChild(i).GetComponent<Image>().color = i == index ? Color.green : Color.white;
         }
     }
 
